@@ -1,0 +1,15 @@
+using UnityEngine;
+
+namespace DraleNor
+{
+    public interface ISoundManager
+    {
+        /// <summary>
+        /// Looping sounds have a separate stop method, StopLoopSound, alongside StopSound.
+        /// </summary>
+        void PlaySound(Enumerators.SoundCode soundCode, bool isLoop,float volum);
+        bool IsPlaySound(Enumerators.SoundCode soundCode);
+        void StopSound(Enumerators.SoundCode soundCode);
+        void StopLoopSound(Enumerators.SoundCode soundCode);
+    }
+}

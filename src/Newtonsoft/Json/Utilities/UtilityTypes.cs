@@ -1,0 +1,29 @@
+using System.Collections;
+
+namespace Newtonsoft.Json.Utilities
+{
+    internal delegate T Creator<T>();
+
+    public delegate object D1();
+
+    /// <summary>
+    /// These wrappers expose the wrapped instance, so callers can reach it without going through
+    /// the collection view.
+    /// </summary>
+    internal interface IWrappedCollection : IList, IEnumerable, ICollection
+    {
+        object UnderlyingCollection { get; }
+    }
+
+    internal interface IWrappedDictionary : IDictionary, IEnumerable, ICollection
+    {
+        object UnderlyingDictionary { get; }
+    }
+
+    internal interface IWrappedList : IList, IEnumerable, ICollection
+    {
+        object UnderlyingList { get; }
+    }
+
+    internal delegate TResult MethodCall<T, TResult>(T target, params object[] args);
+}
