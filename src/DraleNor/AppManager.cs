@@ -101,6 +101,7 @@ namespace DraleNor
             AddService<IQuestManager>(new QuestManager());
             AddService<IGameManager>(new GameManager());
             AddService<IAnimationManager>(new AnimationManager());
+            AddService<IDataManager>(new DataManager());
         }
 
 

@@ -5,7 +5,7 @@ namespace DraleNor
     /// <summary>
     /// Data service. Every member here returns without doing anything.
     /// </summary>
-    public class DataManager : SaveDateControllerBase, IDataManager
+    public class DataManager : SaveDateControllerBase, IDataManager, IService
     {
         public void Init()
         {

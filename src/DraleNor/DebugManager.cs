@@ -3,7 +3,7 @@ namespace DraleNor
     /// <summary>
     /// Debug service. The three log methods have empty bodies.
     /// </summary>
-    public class DebugManager : IDebugManager
+    public class DebugManager : IDebugManager, IService
     {
 
 

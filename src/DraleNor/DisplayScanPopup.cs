@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DraleNor.Utilites;
+using Utilites;
 using DraleNor;
 
 namespace DraleNor

@@ -206,5 +206,12 @@ namespace DraleNor
             FINISH
         }
 
+        /// <summary>
+        /// Keys of saved data. No line names a member, so values are taken by number.
+        /// </summary>
+        public enum SaveData
+        {
+        }
+
     }
 }

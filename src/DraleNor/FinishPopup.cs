@@ -1,5 +1,4 @@
-using AppManager;
-using Enumerators;
+using static DraleNor.Enumerators;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilites;
@@ -53,7 +52,7 @@ namespace DraleNor
         /// </summary>
         private void CarFuFu()
         {
-            switch (GameManager.Get().GetGameCarActiv().Level)
+            switch (AppManager.GameManager.Get().GetGameCarActiv().Level)
             {
                 case Level.CAR_1:
                 case Level.CAR_2:
@@ -67,21 +66,21 @@ namespace DraleNor
                 case Level.CAR_10:
                 case Level.CAR_11:
                 case Level.CAR_12:
-                    SoundManager.PlaySound(SoundCode.FUFU_1, false, 1f);
+                    AppManager.SoundManager.PlaySound(SoundCode.FUFU_1, false, 1f);
                     break;
             }
         }
 
         private void OnBack()
         {
-            SoundManager.PlaySound(SoundCode.CLICK_1, false, 0.5f);
-            GameManager.Get().GetGameCarActiv().AnimationControllCar.StatAnimation = AnimationCar.FINISH;
+            AppManager.SoundManager.PlaySound(SoundCode.CLICK_1, false, 0.5f);
+            AppManager.GameManager.Get().GetGameCarActiv().AnimationControllCar.StatAnimation = Enumerators.AnimationCar.FINISH;
 
             // The fade starts at 1.2 s and teardown runs at 2.5 s. At 0.1 alpha every 0.025 s, the
             // fade needs about ten ticks (0.25 s), so the screen is black well before the
             // teardown.
-            TimerManager.AddTimer(goUseFrontGround, new object[0], 1.2f, false);
-            TimerManager.AddTimer(OnGarag, new object[0], 2.5f, false);
+            AppManager.TimerManager.AddTimer(goUseFrontGround, new object[0], 1.2f, false);
+            AppManager.TimerManager.AddTimer(OnGarag, new object[0], 2.5f, false);
 
             _back.interactable = false;
             _frontground.raycastTarget = true;
@@ -89,7 +88,7 @@ namespace DraleNor
 
         private void goUseFrontGround(object[] p)
         {
-            TimerManager.AddTimer(UseFrontGround, new object[0], 0.025f, true);
+            AppManager.TimerManager.AddTimer(UseFrontGround, new object[0], 0.025f, true);
         }
 
         private void UseFrontGround(object[] p)
@@ -97,7 +96,7 @@ namespace DraleNor
             // The repeating timer keeps firing until alpha reaches 1, and then this tick stops it.
             if (_frontground.color.a >= 1)
             {
-                TimerManager.StopTimer(UseFrontGround);
+                AppManager.TimerManager.StopTimer(UseFrontGround);
                 return;
             }
 
@@ -108,11 +107,11 @@ namespace DraleNor
         {
             // The texture is reset through the active car before DistroyGame runs, so this order
             // matters.
-            GameManager.Get().GetGameCarActiv().SetDefoldTextur();
-            GameManager.Get().DistroyGame();
+            AppManager.GameManager.Get().GetGameCarActiv().SetDefoldTextur();
+            AppManager.GameManager.Get().DistroyGame();
 
-            StateManager.ChangeApplicationState(AppState.CHOOSE_CAR);
-            SoundManager.PlaySound(SoundCode.BACKGROUND_1, true, 0.3f);
+            AppManager.StateManager.ChangeApplicationState(AppState.CHOOSE_CAR);
+            AppManager.SoundManager.PlaySound(SoundCode.BACKGROUND_1, true, 0.3f);
             // Hide re-enables Back and clears the overlay, so the next Show starts unfaded and
             // clickable.
             Hide();

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 namespace DraleNor
 {
-    public class GameManager : GamesControllBase,IGameManager
+    public class GameManager : GamesControllBase,IGameManager, IService
     {
         public Enumerators.Tools SelecTool { get; private set; }
         private GameObject _canvasGame;

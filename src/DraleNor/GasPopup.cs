@@ -1,5 +1,4 @@
-using AppManager;
-using Enumerators;
+using static DraleNor.Enumerators;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -119,14 +118,14 @@ namespace DraleNor
             Vector3 wordpos = _canvas.transform.TransformPoint(localpos);
             // Subtracting -55 raises the display 55 units above the touch point.
             _displayTransform.position = wordpos - new Vector3(0, -55, 0);
-            SoundManager.PlaySound(SoundCode.USE_TOOL_GAS, true, 0.8f);
+            AppManager.SoundManager.PlaySound(SoundCode.USE_TOOL_GAS, true, 0.8f);
             _page.gameObject.SetActive(true);
         }
 
         public void Hide()
         {
             // Stops the looped tool sound that Show started.
-            SoundManager.StopLoopSound(SoundCode.USE_TOOL_GAS);
+            AppManager.SoundManager.StopLoopSound(SoundCode.USE_TOOL_GAS);
             _page.gameObject.SetActive(false);
         }
     }

@@ -1,5 +1,4 @@
-using AppManager;
-using Enumerators;
+using static DraleNor.Enumerators;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -127,13 +126,13 @@ namespace DraleNor
             // Subtracting -55 raises the display 55 units above the touch point.
             _displayTransform.position = wordpos - new Vector3(0, -55, 0);
 
-            SoundManager.PlaySound(SoundCode.USE_TOOL_PUMP, true, 0.8f);
+            AppManager.SoundManager.PlaySound(SoundCode.USE_TOOL_PUMP, true, 0.8f);
             _page.gameObject.SetActive(true);
         }
 
         public void Hide()
         {
-            SoundManager.StopLoopSound(SoundCode.USE_TOOL_PUMP);
+            AppManager.SoundManager.StopLoopSound(SoundCode.USE_TOOL_PUMP);
             _page.gameObject.SetActive(false);
         }
     }

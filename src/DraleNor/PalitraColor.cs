@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using AppManager;
 using System;
-using Enumerators;
+using static DraleNor.Enumerators;
 
 namespace DraleNor
 {
@@ -104,11 +103,11 @@ namespace DraleNor
             _page.gameObject.SetActive(true);
             // The active car's third repair stage is paused while the panel is open. Hide releases
             // it.
-            GameManager.GetGameCarActiv().RepairsThird.IsPause = true;
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.IsPause = true;
             _groupButtonColor.gameObject.SetActive(true);
             // ShowScale adds 0.05 per tick: 20 ticks from Hide's zero scale, 18 from the initial
             // 0.1.
-            TimerManager.AddTimer(ShowScale, new object[0], 0.001f, true);
+            AppManager.TimerManager.AddTimer(ShowScale, new object[0], 0.001f, true);
         }
 
         private void ShowScale(object[] p)
@@ -124,13 +123,13 @@ namespace DraleNor
             }
             else
             {
-                TimerManager.StopTimer(ShowScale);
+                AppManager.TimerManager.StopTimer(ShowScale);
             }
         }
 
         public void Hide()
         {
-            GameManager.GetGameCarActiv().RepairsThird.IsPause = false;
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.IsPause = false;
 
             foreach (Transform item in _buttonsColor)
             {
@@ -156,11 +155,11 @@ namespace DraleNor
 
         public void SetColor()
         {
-            SoundManager.PlaySound(SoundCode.CLICK_2, false, 0.5f);
+            AppManager.SoundManager.PlaySound(SoundCode.CLICK_2, false, 0.5f);
 
             // Hide runs first, so the pause is already lifted when the tool receives the colour.
             _palitraColor.Hide();
-            GameManager.GetGameCarActiv().RepairsThird.ActiveTool.SelectContent(_color);
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.ActiveTool.SelectContent(_color);
         }
     }
 }

@@ -7,7 +7,7 @@ namespace DraleNor
     /// Each PlaySound call makes a new GameObject with an AudioSource under SoundContainer.
     /// One-shots and loops are kept in separate lists.
     /// </summary>
-    public class SoundManager : ISoundManager 
+    public class SoundManager : ISoundManager, IService
     {
         public SoundManager()
         {

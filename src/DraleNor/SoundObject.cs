@@ -1,4 +1,4 @@
-using Enumerators;
+using static DraleNor.Enumerators;
 using UnityEngine;
 
 namespace DraleNor

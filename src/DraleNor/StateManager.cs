@@ -3,7 +3,7 @@ namespace DraleNor
     /// <summary>
     /// Holds the application state and raises events on change.
     /// </summary>
-    public class StateManager : IStateManager
+    public class StateManager : IStateManager, IService
     {
         public delegate void UserDisconnected(Enumerators.AppState state);
 

@@ -1,5 +1,4 @@
-using AppManager;
-using Enumerators;
+using static DraleNor.Enumerators;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +7,7 @@ using UnityEngine.UI;
 namespace DraleNor
 {
     /// <summary>
-    /// Sticker panel with one button per Stiker value except NO. A choice is sent to the active
+    /// Sticker panel with one button per Stiker value except NONE. A choice is sent to the active
     /// tool and then the panel closes.
     /// </summary>
     public class StikerPopup: IUiElement
@@ -40,9 +39,9 @@ namespace DraleNor
             _groupButtonStiker = _page.Find("Sticker_Popup");
             foreach (Stiker st in Enum.GetValues(typeof(Stiker)))
             {
-                // NO has no button and i is not advanced for it, so the children map to the
+                // NONE has no button and i is not advanced for it, so the children map to the
                 // remaining values in Enum.GetValues order.
-                if (st == Stiker.NO) continue;
+                if (st == Stiker.NONE) continue;
                 Button butt = _groupButtonStiker.GetChild(i).gameObject.GetComponent<Button>();
                 butt.onClick.AddListener(new ButtonStiker(st, this).SetStiker);
                 i++;
@@ -72,9 +71,9 @@ namespace DraleNor
         {
             _page.gameObject.SetActive(true);
             // The third repair stage is paused while choosing. Hide clears the pause.
-            GameManager.GetGameCarActiv().RepairsThird.IsPause = true;
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.IsPause = true;
             _groupButtonStiker.gameObject.SetActive(true);
-            TimerManager.AddTimer(ShowScale, new object[0], 0.001f, true);
+            AppManager.TimerManager.AddTimer(ShowScale, new object[0], 0.001f, true);
         }
 
         private void ShowScale(object[] p)
@@ -90,13 +89,13 @@ namespace DraleNor
             }
             else
             {
-                TimerManager.StopTimer(ShowScale);
+                AppManager.TimerManager.StopTimer(ShowScale);
             }
         }
 
         public void Hide()
         {
-            GameManager.GetGameCarActiv().RepairsThird.IsPause = false;
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.IsPause = false;
 
             foreach (Transform item in _buttonStiker)
             {
@@ -122,11 +121,11 @@ namespace DraleNor
 
         public void SetStiker()
         {
-            SoundManager.PlaySound(SoundCode.CLICK_2, false, 0.5f);
+            AppManager.SoundManager.PlaySound(SoundCode.CLICK_2, false, 0.5f);
 
             // The sticker is applied before Hide, so the stage is still paused when the tool
             // receives it.
-            GameManager.GetGameCarActiv().RepairsThird.ActiveTool.SelectContent(_stik);
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.ActiveTool.SelectContent(_stik);
             _stikerPopup.Hide();
         }
     }

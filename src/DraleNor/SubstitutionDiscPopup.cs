@@ -1,5 +1,4 @@
-using AppManager;
-using Enumerators;
+using static DraleNor.Enumerators;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -70,10 +69,10 @@ namespace DraleNor
 
         public void Show()
         {
-            GameManager.GetGameCarActiv().RepairsThird.IsPause = true;
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.IsPause = true;
             _page.gameObject.SetActive(true);
             _groupButtonDisk.gameObject.SetActive(true);
-            TimerManager.AddTimer(ShowScale, new object[0], 0.001f, true);
+            AppManager.TimerManager.AddTimer(ShowScale, new object[0], 0.001f, true);
         }
 
         private void ShowScale(object[] p)
@@ -89,13 +88,13 @@ namespace DraleNor
             }
             else
             {
-                TimerManager.StopTimer(ShowScale);
+                AppManager.TimerManager.StopTimer(ShowScale);
             }
         }
 
         public void Hide()
         {
-            GameManager.GetGameCarActiv().RepairsThird.IsPause = false;
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.IsPause = false;
 
             foreach (Transform item in _buttonsDisk)
             {
@@ -120,9 +119,9 @@ namespace DraleNor
 
         public void SetDisc()
         {
-            SoundManager.PlaySound(SoundCode.CLICK_2, false, 0.5f);
+            AppManager.SoundManager.PlaySound(SoundCode.CLICK_2, false, 0.5f);
             // The rim is applied before Hide, while the repair stage is still paused.
-            GameManager.GetGameCarActiv().RepairsThird.ActiveTool.SelectContent(_disc);
+            AppManager.GameManager.GetGameCarActiv().RepairsThird.ActiveTool.SelectContent(_disc);
             _substitutionDiscPopup.Hide();
         }
     }
