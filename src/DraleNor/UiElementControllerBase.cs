@@ -39,7 +39,8 @@ namespace DraleNor
             {
                 element.Update();
             }
-            foreach (var element in ActiveElementsPopup)
+            // A copy, as a popup may hide itself from its own Update.
+            foreach (var element in ActiveElementsPopup.ToArray())
             {
                 element.Update();
             }
