@@ -169,9 +169,12 @@ namespace DraleNor
         public void OnDrag(PointerEventData eventData)
         {
           
-            // When IsStopCursor is set, the cursor stays frozen while the pointer is still down.
+            // When IsStopCursor is set, the cursor stays frozen while the pointer is still down;
+            // a wrench over its knob still turns it.
             if (IsStopCursor)
             {
+                if (Wrench != null)
+                    Wrench.OnDrag(eventData);
                 return;
             }
             Vector2 pos;
