@@ -141,6 +141,7 @@ public static class Player
             .Select(t => t.name).DefaultIfEmpty("-"));
         Engine.Print("page: " + Open("Canvas"));
         Engine.Print("popups: " + Open("CanvasPopup"));
+        Engine.Print("time scale: " + F(Time.timeScale));
         foreach (var r in root == null ? Engine.Roots.ToList() : new[] { root }.ToList())
             foreach (var go in Engine.Walk(r))
             {

@@ -26,23 +26,25 @@ namespace DraleNor.Tests
         public const string ToStageOne = "tap Canvas/MainMenu(Clone)/Button_Play\ntap " + Choose + "/Scroll/List/Item_11\nwait 7\n";
 
         public static readonly string StageOne = ToStageOne +
-            Hold(Tool1 + "1/Tool_Button_1_1", "MOLOTOK/Dent_1", "wait 2.2", "MOLOTOK/Dent_2", "wait 2.2") +
-            Hold(Tool1 + "2/Tool_Button_2_1", string.Concat(Enumerable.Repeat("RAG/Stain_1\nleave\n", 8)) + string.Concat(Enumerable.Repeat("RAG/Stain_2\nleave\n", 8))) +
-            Hold(Tool1 + "3/Tool_Button_3_1", "GPL/Headlight_1", "wait 2.4", "release") +
-            Hold(Tool1 + "5/Tool_Button_5_1", "GAS/Tank_1", "wait 9.5") +
-            "wait 1\ntap " + Game + "/Button_Next/Button_Next\nwait 4\n";
+            $"press {Tool1}1/Tool_Button_1_1\n" + Spot("MOLOTOK/Dent_1") + "wait 2.2\n" + Spot("MOLOTOK/Dent_2") + "wait 2.2\nrelease\nwait 1\n" +
+            $"press {Tool1}2/Tool_Button_2_1\n" + Times(8, Spot("RAG/Stain_1") + "leave\n") + Times(8, Spot("RAG/Stain_2") + "leave\n") + "release\nwait 1\n" +
+            $"press {Tool1}3/Tool_Button_3_1\n" + Spot("GPL/Headlight_1") + "wait 2.4\nrelease\nwait 1\n" +
+            $"press {Tool1}5/Tool_Button_5_1\n" + Spot("GAS/Tank_1") + "wait 9.5\nrelease\nwait 1\n" +
+            $"tap {Game}/Button_Next/Button_Next\nwait 4\n";
+
+        public const string Bottom = Car + "/SecondRepair_3/Bottom_Machine/";
 
         public static readonly string StageTwo = StageOne +
-            $"press {Tool2}1/Tool_Button_1_2\nmove 600 300\nover {Car}/SecondRepair_3/Bottom_Machine/WRENCH/Bolt_1/Image\nmove 600 250\nwait 2.4\nrelease\n" +
-            $"press {Tool2}2/Tool_Button_2_2\nover {Car}/SecondRepair_3/Bottom_Machine/SPRAY_WITH_OIL/Rust_1/Image\nwait 2\nleave\nover {Car}/SecondRepair_3/Bottom_Machine/SPRAY_WITH_OIL/Rust_1/Image\nrelease\n" +
-            $"press {Tool2}3/Tool_Button_3_2\n" + string.Concat(Enumerable.Repeat($"over {Car}/SecondRepair_3/Bottom_Machine/METAL_BRUSH/Dirt_1/Image\nleave\n", 8)) + "release\n" +
+            $"press {Tool2}1/Tool_Button_1_2\nover {Bottom}WRENCH/Bolt_1/Image\nmove 600 250\nwait 2.4\nrelease\nwait 1\n" +
+            $"press {Tool2}2/Tool_Button_2_2\nover {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nwait 2\nleave\nover {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nrelease\nwait 1\n" +
+            $"press {Tool2}3/Tool_Button_3_2\n" + Times(8, $"over {Bottom}METAL_BRUSH/Dirt_1/Image\nleave\n") + "release\nwait 1\n" +
             $"press {Tool2}4/Tool_Button_4_2\nover {Car}/SecondRepair_3/WIRE/Wire_1\nwait 2\n" +
             $"drag {Scan}/Red_1/Image {Scan}/Green_2/Image\ndrag {Scan}/Red_1/Image {Scan}/Red_2/Image\n" +
-            $"drag {Scan}/Green_1/Image {Scan}/Green_2/Image\ndrag {Scan}/Blu_1/Image {Scan}/Blu_2/Image\nwait 3\nrelease\n";
+            $"drag {Scan}/Green_1/Image {Scan}/Green_2/Image\ndrag {Scan}/Blu_1/Image {Scan}/Blu_2/Image\nwait 3\nrelease\nwait 1\n" +
+            $"tap {Game}/Button_Next/Button_Next\nwait 2.5\n";
 
-        /// <summary>A stage-one tool pressed, taken over each spot (or other lines), then let go.</summary>
-        private static string Hold(string tool, params string[] steps) =>
-            $"press {tool}\nmove 500 400\n" + string.Concat(steps.Select(s => s.Contains('/') && !s.Contains('\n') ? $"over {Car}/FirstRepair/{s}/Image\n" : s.Replace("RAG/", $"over {Car}/FirstRepair/RAG/").Replace("\nleave", "/Image\nleave") + "\n")) + "release\nwait 1\n";
+        public static string Spot(string spot) => $"over {Car}/FirstRepair/{spot}/Image\n";
+        public static string Times(int n, string lines) => string.Concat(Enumerable.Repeat(lines, n));
 
         public string Output { get; }
 
@@ -65,10 +67,10 @@ namespace DraleNor.Tests
             Assert.DoesNotContain("no object", Output);
         }
 
-        /// <summary>What the n-th (from 0) typed command that starts with the text printed.</summary>
+        /// <summary>What the n-th (from 0) typed command of this text printed, the command first.</summary>
         public string After(string command, int n = 0)
         {
-            var parts = Output.Split("\n> ").Skip(1).Where(p => p.StartsWith(command)).ToList();
+            var parts = Output.Split("\n> ").Skip(1).Select(p => p + "\n").Where(p => p.StartsWith(command + "\n")).ToList();
             Assert.True(parts.Count > n, "no command " + command);
             return parts[n];
         }
