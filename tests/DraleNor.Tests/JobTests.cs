@@ -80,5 +80,68 @@ namespace DraleNor.Tests
             Assert.Single(run.Output.Split("sound: CRASH_CAR"), p => p != run.Output.Split("sound: CRASH_CAR")[0]);
             Assert.StartsWith("screen Canvas\npage: MainMenu(Clone)\n", run.After("screen Canvas", 3));
         }
+
+        [Fact]
+        public void Job4_IntroOfTwoCarsEndsOnStageOnesTools()
+        {
+            const string intro = "wait 0.55\nscreen CanvasGame\nwait 0.8\nwait 2.7\nscreen\nwait 3\nscreen Canvas\n";
+            var run = new PlayerRun($"tap Canvas/MainMenu(Clone)/Button_Play\ntap {Choose}/Scroll/List/Item_11\n" + intro +
+                                    $"tap {Game}/Button_Back/Button_Back\nwait 1\ntap {Choose}/Button_Next_Car/Button_Next_Car\nwait 1\n" +
+                                    $"tap {Choose}/Scroll/List/Item_10\n" + intro);
+            foreach (var (car, n) in new[] { ("CAR_12", 0), ("CAR_11", 1) })
+            {
+                var start = run.After("screen CanvasGame", n);
+                Assert.Contains("page: StartPage(Clone)\npopups: -\n", start);
+                Assert.Contains($"  {car}(Clone) [Animator]\n    ThirdRepair\n", start);
+                Assert.Equal("wait 0.8\nsound: CRASH_CAR loop=False volume=1\n", run.After("wait 0.8", n));
+                var crashed = run.After("screen", n);
+                Assert.Contains("StartPage(Clone) [Animator speed=0]\n    Smoke [ParticleSystem playing]", crashed);
+                Assert.Contains($"  {car}(Clone) [Animator]\nCursor", crashed);
+                Assert.Contains($"{car}(Clone) pos=", crashed);
+                var game = run.After("screen Canvas", n);
+                Assert.Contains("page: GamePage(Clone)\n", game);
+                Assert.Contains("    Button_Back pos=-400,250\n      Button_Back [Image] [Button]\n    Button_Next pos=400,250\n    Background_1", game);
+                Assert.Contains("Tool_Button_5_1 [Image] [ClickPoint] [Animator]", game);
+                Assert.Contains("    Scen_2\n    Scen_3\n", game);
+            }
+        }
+
+        [Fact]
+        public void Job5_StageOneRepairsEverySpotWithItsOwnTool()
+        {
+            const string dents = Car + "/FirstRepair/MOLOTOK";
+            var run = new PlayerRun(ToStageOne + $"press {Tool1}1/Tool_Button_1_1\nscreen Cursor\nscreen {dents}\n" + Spot("RAG/Stain_1") +
+                                    Spot("MOLOTOK/Dent_1") + "wait 0.5\nleave\nwait 0.5\nscreen " + dents + "\n" + Spot("MOLOTOK/Dent_1") + "wait 2\n" +
+                                    Spot("MOLOTOK/Dent_2") + "wait 2.2\nrelease\nwait 1\nscreen " + Game + "\n" +
+                                    $"press {Tool1}2/Tool_Button_2_1\n" + Times(8, Spot("RAG/Stain_1") + "leave\n") + Times(8, Spot("RAG/Stain_2") + "leave\n") + "release\nwait 1\n" +
+                                    $"press {Tool1}3/Tool_Button_3_1\n" + Spot("GPL/Headlight_1") + "wait 0.1\nleave\nwait 0.5\nscreen " + Car + "/FirstRepair/GPL\n" +
+                                    Spot("GPL/Headlight_1") + "wait 2.4\nrelease\nwait 1\n" +
+                                    $"press {Tool1}5/Tool_Button_5_1\n" + Spot("GAS/Tank_1") + "wait 3\nscreen CanvasPopup\nwait 6.5\nscreen CanvasPopup\nrelease\nwait 1\n" +
+                                    $"screen {Game}\ntap {Game}/Button_Next/Button_Next\nwait 1.9\nscreen {Game}\nwait 0.2\nscreen {Game}");
+            Assert.Contains("Tool_Button_1_1 pos=-5,5 scale=1.5,1.5 [Image noray] [ClickPoint]", run.After("screen Cursor"));
+            Assert.Contains("sound: GET_TOOL", run.After($"press {Tool1}1/Tool_Button_1_1"));
+            Assert.Equal(2, run.After("screen " + dents).Split("Arrow(Clone) [Image noray]").Length - 1);
+            var left = run.After("screen " + dents, 1);
+            Assert.Contains("Dent_1 pos=-120,40 [CarHandle]\n    Image scale=0.8,0.8 [Image]", left);
+            Assert.Contains("Dent_2 pos=60,30 [CarHandle]\n    Image [Image]", left);
+            var hammered = run.After("screen " + Game);
+            Assert.Contains("Button_Back [Image] [Button]\n  Button_Next pos=400,250\n  Background_1", hammered);
+            Assert.Contains("scale=0.8,0.8 [Image] [ClickPoint off] [Animator]\n      OK", hammered);
+            Assert.Equal(6, run.Output.Split("sound: FIXED_CRASH_1").Length - 1);
+            Assert.Contains("Image [Image] [Animator]", run.After("screen " + Car + "/FirstRepair/GPL"));
+            var pumping = run.After("screen CanvasPopup");
+            Assert.Contains("sound: USE_TOOL_GAS loop=True volume=0.8", run.After(Spot("GAS/Tank_1").Trim()));
+            Assert.Contains("popups: GAS_Popup(Clone)", pumping);
+            Assert.Contains("Arrow rot=116", pumping);
+            Assert.Contains("popups: -", run.After("screen CanvasPopup", 1));
+            Assert.Contains("sound: BUTTON_NEXT", run.Output);
+            var done = run.After("screen " + Game, 1);
+            Assert.Equal(4, done.Split("[ClickPoint off]").Length - 1);
+            Assert.Equal(4, done.Split("OK [Image noray]").Length - 1);
+            Assert.Contains("Button_Next [Image] [Button]", done);
+            Assert.Contains("Tool_Button_1_1", run.After("screen " + Game, 2));
+            Assert.Contains("[Animator isScen2]", run.After("screen " + Game, 3));
+            Assert.Contains("Tool_Button_4_2", run.After("screen " + Game, 3));
+        }
     }
 }
