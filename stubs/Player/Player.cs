@@ -55,13 +55,13 @@ public static class Player
                 for (int i = (int)Math.Round(Number(1) * 60); i > 0 && !Engine.QuitRequested; i--) Frame();
                 break;
             case "tap":
-                Pointer.Down(Find(words[1]));
+                Pointer.Down(At(Find(words[1])));
                 Frame();
                 Pointer.Up();
                 Frame();
                 break;
             case "press":
-                Pointer.Down(Find(words[1]));
+                Pointer.Down(At(Find(words[1])));
                 Frame();
                 break;
             case "release":
@@ -73,7 +73,9 @@ public static class Player
                 Frame();
                 break;
             case "over":
-                Pointer.Over(Find(words[1]));
+                var over = Find(words[1]);
+                if (over != null) Pointer.Move(over.transform.position);
+                Pointer.Over(over);
                 Frame();
                 break;
             case "leave":
@@ -82,7 +84,7 @@ public static class Player
                 break;
             case "drag":
                 var target = Find(words[2]);
-                Pointer.Down(Find(words[1]));
+                Pointer.Down(At(Find(words[1])));
                 Frame();
                 Pointer.Move(target == null ? Input.mousePosition : target.transform.position);
                 Pointer.Over(target);
@@ -121,6 +123,13 @@ public static class Player
     {
         Engine.RunFrame();
         Input.ButtonDown = Input.ButtonUp = false;
+    }
+
+    /// <summary>The pointer put on the object: with no shapes, at its position.</summary>
+    private static GameObject At(GameObject go)
+    {
+        if (go != null) Input.mousePosition = go.transform.position;
+        return go;
     }
 
     /// <summary>An object by its path from a root, inactive ones too.</summary>

@@ -143,5 +143,58 @@ namespace DraleNor.Tests
             Assert.Contains("[Animator isScen2]", run.After("screen " + Game, 3));
             Assert.Contains("Tool_Button_4_2", run.After("screen " + Game, 3));
         }
+
+        [Fact]
+        public void Job6_StageTwoRepairsEveryFaultAndTheWires()
+        {
+            var run = new PlayerRun(StageOne +
+                $"press {Tool2}1/Tool_Button_1_2\nover {Bottom}WRENCH/Bolt_1/Image\nmove 600 250\nscreen {Bottom}WRENCH\nwait 2.4\nrelease\nwait 1\n" +
+                $"press {Tool2}2/Tool_Button_2_2\nover {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nwait 0.5\nleave\nwait 0.5\nscreen {Bottom}SPRAY_WITH_OIL\n" +
+                $"over {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nwait 1.5\nleave\nover {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nrelease\nwait 1\n" +
+                $"press {Tool2}3/Tool_Button_3_2\nover {Bottom}METAL_BRUSH/Dirt_1/Image\nleave\nscreen {Bottom}METAL_BRUSH\n" +
+                Times(7, $"over {Bottom}METAL_BRUSH/Dirt_1/Image\nleave\n") + "release\nwait 1\n" +
+                $"press {Tool2}4/Tool_Button_4_2\nover {Car}/SecondRepair_3/WIRE/Wire_1\nwait 0.3\nscreen {Car}/SecondRepair_3/WIRE\nwait 1.7\nscreen CanvasPopup\n" +
+                $"drag {Scan}/Red_1/Image {Scan}/Green_2/Image\nscreen {Scan}/Green_2\ndrag {Scan}/Red_1/Image {Scan}/Red_2/Image\n" +
+                $"drag {Scan}/Green_1/Image {Scan}/Green_2/Image\ndrag {Scan}/Blu_1/Image {Scan}/Blu_2/Image\nwait 3\nrelease\nwait 1\n" +
+                $"screen {Game}\ntap {Game}/Button_Next/Button_Next\nwait 2.5\nscreen {Game}");
+            var turned = run.After("screen " + Bottom + "WRENCH");
+            Assert.Contains("Bolt_1 pos=-140,-70 rot=", turned);
+            Assert.Contains("[Animator IsActiv]", turned);
+            Assert.Contains("Image scale=0.8,0.8 [Image]", run.After("screen " + Bottom + "SPRAY_WITH_OIL"));
+            Assert.Contains("Image [Image a=0.9]", run.After("screen " + Bottom + "METAL_BRUSH"));
+            Assert.Contains("Icon_Wire [Image noray]\n      Image [Image noray]", run.After($"screen {Car}/SecondRepair_3/WIRE"));
+            Assert.Contains("popups: ScanDisplay_Popup(Clone)", run.After("screen CanvasPopup"));
+            Assert.Contains("Green_2 pos=200,-100 [SlotWire]\n  Image [Image] [DragHandeler] [CanvasGroup]", run.After($"screen {Scan}/Green_2"));
+            Assert.Equal(2, run.Output.Split("sound: COMPLICT_WIRE").Length - 1);
+            Assert.Equal(10, run.Output.Split("sound: FIXED_CRASH_1").Length - 1);
+            var done = run.After("screen " + Game);
+            Assert.Contains("popups: -", done);
+            Assert.Equal(4, done.Split("[ClickTool off]").Length - 1);
+            Assert.Equal(4, done.Split("OK [Image noray]").Length - 1);
+            Assert.Contains("Button_Next [Image] [Button]", done);
+            Assert.Contains("[Animator isScen3]", run.After("screen " + Game, 1));
+        }
+
+        [Fact]
+        public void Job7_StageThreePaintsStampsAndChangesDiscs()
+        {
+            var run = new PlayerRun(StageTwo +
+                $"tap {Tool3}1/Tool_Button_1_3\nwait 0.5\nscreen CanvasPopup\nmousedown 600 360\nmove 650 360\nmouseup\nscreen {Car}/ThirdRepair/Back\n" +
+                "tap CanvasPopup/Colors_Popup(Clone)/Colors_Popup/Color_1\nmousedown 600 360\nmove 640 360\nmove 680 370\nmouseup\n" +
+                $"tap {Tool3}1/Tool_Button_1_3\ntap CanvasPopup/Colors_Popup(Clone)/Colors_Popup/Color_5\nmousedown 600 300\nmove 650 300\nmouseup\n" +
+                $"tap {Tool3}2/Tool_Button_2_3\nscreen CanvasPopup\ntap CanvasPopup/Sticker_Popup(Clone)/Sticker_Popup/Sticker_3\nmousedown 500 400\nmove 560 400\nmouseup\n" +
+                $"tap {Tool3}3/Tool_Button_3_3\nwait 0.5\nscreen CanvasPopup\ntap CanvasPopup/Disc_Popup(Clone)/Disc_Popup/Disc_4\nscreen {Car}/ThirdRepair");
+            Assert.Equal(12, run.After("screen CanvasPopup").Split("scale=1,1 [Image] [Button]").Length - 1);
+            Assert.DoesNotContain("px=", run.After($"screen {Car}/ThirdRepair/Back"));
+            Assert.Contains("sound: USE_PAINTING", run.After("move 640 360"));
+            Assert.Equal(10, run.After("screen CanvasPopup", 1).Split("[Button]").Length - 1);
+            Assert.Equal(10, run.After("screen CanvasPopup", 2).Split("scale=1,1 [Image sprite=disc_").Length - 1);
+            Assert.Contains("sound: USE_PAINT_STICKERS", run.Output);
+            var car = run.After($"screen {Car}/ThirdRepair");
+            Assert.Contains("#404040FF*", car);
+            Assert.Contains("#AFD600FF*", car);
+            Assert.Contains("#CF1111FF*", car);
+            Assert.Equal(4, car.Split("[Image noray sprite=disc_4]").Length - 1);
+        }
     }
 }
