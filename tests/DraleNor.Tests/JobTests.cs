@@ -196,5 +196,67 @@ namespace DraleNor.Tests
             Assert.Contains("#CF1111FF*", car);
             Assert.Equal(4, car.Split("[Image noray sprite=disc_4]").Length - 1);
         }
+
+        /// <summary>Stage three with one colour painted and a disc chosen, then Next.</summary>
+        private static readonly string ToFinish = StageTwo +
+            $"tap {Tool3}1/Tool_Button_1_3\ntap CanvasPopup/Colors_Popup(Clone)/Colors_Popup/Color_1\nmousedown 600 360\nmove 680 370\nmouseup\n" +
+            $"tap {Tool3}3/Tool_Button_3_3\ntap CanvasPopup/Disc_Popup(Clone)/Disc_Popup/Disc_4\ntap {Game}/Button_Next/Button_Next\nwait 2.6\n";
+
+        [Fact]
+        public void Job8_FinishDrivesThePaintedCarAndGoesBackToTheCarChoice()
+        {
+            var run = new PlayerRun(ToFinish + "screen CAR_12(Clone)\nwait 1\nscreen CAR_12(Clone)\ntap CanvasPopup/FinishPopup(Clone)/TuchButton\n" +
+                                    "tap CanvasPopup/FinishPopup(Clone)/Button_Back/Button_Back\nwait 1.5\nscreen CanvasPopup\nwait 1.1\nscreen\n" +
+                                    $"tap {Choose}/Scroll/List/Item_11\nwait 7\nscreen CAR_12(Clone)\nscreen Canvas");
+            var finish = run.After("screen CAR_12(Clone)");
+            Assert.Contains("page: FinishPage(Clone)\npopups: FinishPopup(Clone)\n", finish);
+            Assert.Contains("Background [SpriteRenderer sprite=car_body px=#FFFFFFFF*", finish);
+            Assert.Contains("#CF1111FF*", finish);
+            Assert.Equal(4, finish.Split("[SpriteRenderer sprite=disc_4]").Length - 1);
+            Assert.NotEqual(finish.Split(" pos=")[1].Split(' ')[0], run.After("screen CAR_12(Clone)", 1).Split(" pos=")[1].Split(' ')[0]);
+            Assert.Contains("sound: FUFU_1 loop=False volume=1", run.After("tap CanvasPopup/FinishPopup(Clone)/TuchButton"));
+            Assert.Contains("sound: CLICK_1", run.After("tap CanvasPopup/FinishPopup(Clone)/Button_Back/Button_Back"));
+            var fading = run.After("screen CanvasPopup");
+            Assert.Contains("Button_Back [Image] [Button locked]", fading);
+            Assert.Contains("Frontground [Image a=1]", fading);
+            var back = run.After("screen");
+            Assert.Contains("sound: BACKGROUND_1 loop=True volume=0.3", run.After("wait 1.1"));
+            Assert.Contains("page: ChooseCarPage(Clone)\npopups: -\n", back);
+            Assert.DoesNotContain("CAR_12(Clone)", back);
+            var again = run.After("screen CAR_12(Clone)", 2);
+            Assert.Contains("Background [SpriteRenderer sprite=car_body]\n", again);
+            Assert.Contains("vehicle_disk_0 pos=-130,-80", again);
+            Assert.DoesNotContain("disc_4", again);
+            Assert.Contains("page: GamePage(Clone)", run.After("screen Canvas"));
+        }
+
+        [Fact]
+        public void Job9_BackTearsTheRepairDownExceptWhileTheScanWorks()
+        {
+            var run = new PlayerRun(StageOne +
+                                    $"press {Tool2}4/Tool_Button_4_2\nover {Car}/SecondRepair_3/WIRE/Wire_1\nwait 2\ntap {Game}/Button_Back/Button_Back\nwait 1\nscreen Canvas\n" +
+                                    $"drag {Scan}/Red_1/Image {Scan}/Red_2/Image\ndrag {Scan}/Green_1/Image {Scan}/Green_2/Image\ndrag {Scan}/Blu_1/Image {Scan}/Blu_2/Image\nwait 3\nrelease\n" +
+                                    $"tap {Game}/Button_Back/Button_Back\nwait 0.5\nscreen\n" +
+                                    $"tap {Choose}/Scroll/List/Item_11\nwait 7\ntap {Game}/Button_Back/Button_Back\nwait 0.2\nscreen Canvas\nwait 0.2\nscreen");
+            Assert.DoesNotContain("ad:", run.After($"tap {Game}/Button_Back/Button_Back"));
+            Assert.Contains("page: GamePage(Clone)\npopups: ScanDisplay_Popup(Clone)", run.After("screen Canvas"));
+            Assert.Contains("ad: InterstitialShow", run.After($"tap {Game}/Button_Back/Button_Back", 1));
+            Assert.Contains("sound: CLICK_1 loop=False volume=0.5\nsound: BACKGROUND_1 loop=True volume=0.3", run.After("wait 0.5"));
+            Assert.Contains("page: GamePage(Clone)", run.After("screen Canvas", 1));
+            foreach (var screen in new[] { run.After("screen"), run.After("screen", 1) })
+            {
+                Assert.Contains("page: ChooseCarPage(Clone)\npopups: -\n", screen);
+                Assert.Contains("CanvasGame pos=640,360 [Canvas] [CanvasScaler]\nCursor", screen);
+                Assert.DoesNotContain("CAR_12(Clone)", screen);
+            }
+        }
+
+        [Fact]
+        public void Job10_QuitGivesTheCarItsOwnTextureBack()
+        {
+            var run = new PlayerRun(ToFinish + "screen CAR_12(Clone)/Background");
+            Assert.Contains("#CF1111FF*", run.After("screen CAR_12(Clone)/Background"));
+            Assert.Contains("  Background [SpriteRenderer sprite=car_body]\n", run.After("quit"));
+        }
     }
 }
