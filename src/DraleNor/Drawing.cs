@@ -58,8 +58,8 @@ namespace DraleNor
                 }
 
                 // Example: rad 10, carry 2, segment 12. Stamps land at 3 and 8, done ends at 13,
-                // and the carry becomes 10 - 1 = 9.
-                mRestDistance[index] = rad - (done - restDistance);
+                // and the carry becomes 12 - 8 = 4, the distance since the last stamp.
+                mRestDistance[index] = restDistance - (done - halfRad);
 
                 tex.SetPixels(minX, minY, w, h, texturePixels, 0);
                 return tex;
@@ -112,7 +112,7 @@ namespace DraleNor
                     done += halfRad;
                 }
 
-                mRestDistance[index] = rad - (done - restDistance);
+                mRestDistance[index] = restDistance - (done - halfRad);
 
                 tex.SetPixels(minX, minY, w, h, texturePixels, 0);
                 return tex;
