@@ -81,7 +81,7 @@ namespace UnityEngine
         }
 
         /// <summary>Like the engine, an exception in a script is logged and the frame goes on.</summary>
-        public static void Guard(Action action)
+        internal static void Guard(Action action)
         {
             try { action(); }
             catch (Exception e)

@@ -15,7 +15,7 @@ namespace UnityEngine
     /// is taken from it), comma-separated arrays, "quoted" values with spaces, and dotted keys for
     /// fields of array elements (Animations.1.EndPosition=400,0,0).
     /// </summary>
-    public static class PrefabReader
+    internal static class PrefabReader
     {
         public static GameObject Read(string[] lines)
         {
