@@ -1,4 +1,3 @@
-using System.Linq;
 using Xunit;
 using static DraleNor.Tests.PlayerRun;
 
@@ -50,11 +49,14 @@ namespace DraleNor.Tests
                                     $"tap {Choose}/Scroll/List/Item_10\ntap {Choose}/Scroll/List/Item_10\nwait 0.4\nscreen Canvas\nwait 0.2\nscreen Canvas\n" +
                                     "wait 7\ntap Canvas/GamePage(Clone)/Button_Back/Button_Back\nwait 1\n" +
                                     $"tap {Choose}/Button_MainMenu\nscreen Canvas");
-            var opened = run.After("screen " + Choose);
-            Assert.Contains("Scroll [ScrollRect 1]", opened);
-            Assert.Contains("Item_11 pos=3300,0 [Image] [PointButton] [Animator]", opened);
-            Assert.DoesNotContain("Button_Last_Car [", opened);
-            Assert.DoesNotContain("Button_Last_Car_Alt", opened);
+            void AtEnd(string screen, string scroll, string centred, string hiddenButton)
+            {
+                Assert.Contains($"Scroll [ScrollRect {scroll}]", screen);
+                Assert.Contains(centred + " [Image] [PointButton] [Animator]", screen);
+                Assert.DoesNotContain(hiddenButton + " [", screen);
+                Assert.DoesNotContain(hiddenButton + "_Alt", screen);
+            }
+            AtEnd(run.After("screen " + Choose), "1", "Item_11 pos=3300,0", "Button_Last_Car");
             var stepping = run.After("screen " + Choose, 1);
             Assert.Contains("Button_Next_Car_Alt pos=400,-200 [Image] [Button locked]", stepping);
             Assert.Contains("Item_10 pos=3000,0 [Image] [PointButton] [Animator run]", stepping);
@@ -62,22 +64,14 @@ namespace DraleNor.Tests
             Assert.Contains("time scale: 0.5\n", stepping);
             Assert.DoesNotContain("sound", run.After($"tap {Choose}/Button_Next_Car_Alt", 1));
             Assert.Contains("time scale: 0.8\n", run.After("screen Canvas"));
-            var first = run.After("screen " + Choose, 2);
-            Assert.Contains("Scroll [ScrollRect 0]", first);
-            Assert.Contains("Item_0 [Image] [PointButton] [Animator]", first);
-            Assert.DoesNotContain("Button_Next_Car [", first);
-            Assert.DoesNotContain("Button_Next_Car_Alt", first);
-            var last = run.After("screen " + Choose, 3);
-            Assert.Contains("Scroll [ScrollRect 1]", last);
-            Assert.Contains("Item_11 pos=3300,0 [Image] [PointButton] [Animator]", last);
-            Assert.DoesNotContain("Button_Last_Car [", last);
-            Assert.DoesNotContain("Button_Last_Car_Alt", last);
+            AtEnd(run.After("screen " + Choose, 2), "0", "Item_0", "Button_Next_Car");
+            AtEnd(run.After("screen " + Choose, 3), "1", "Item_11 pos=3300,0", "Button_Last_Car");
             Assert.DoesNotContain("sound", run.After("tap " + Choose + "/Scroll/List/Item_11"));
             Assert.Contains("sound: SELECT_CAR loop=False volume=0.8", run.After("tap " + Choose + "/Scroll/List/Item_10"));
             Assert.DoesNotContain("sound", run.After("tap " + Choose + "/Scroll/List/Item_10", 1));
             Assert.StartsWith("screen Canvas\npage: ChooseCarPage(Clone)\npopups: -\ntime scale: 1\n", run.After("screen Canvas", 1));
             Assert.StartsWith("screen Canvas\npage: StartPage(Clone)\n", run.After("screen Canvas", 2));
-            Assert.Single(run.Output.Split("sound: CRASH_CAR"), p => p != run.Output.Split("sound: CRASH_CAR")[0]);
+            Assert.Equal(2, run.Output.Split("sound: CRASH_CAR").Length);
             Assert.StartsWith("screen Canvas\npage: MainMenu(Clone)\n", run.After("screen Canvas", 3));
         }
 
