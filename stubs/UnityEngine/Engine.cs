@@ -22,6 +22,7 @@ namespace UnityEngine
         internal static float RealTime;
 
         private static readonly List<Object> _toDestroy = new List<Object>();
+        private static readonly Dictionary<(Type, string), MethodInfo> Methods = new Dictionary<(Type, string), MethodInfo>();
         private static float _fixedTime;
 
         public static void Print(string line) => Output.WriteLine(line);
@@ -75,7 +76,9 @@ namespace UnityEngine
 
         private static void Call(MonoBehaviour b, string method, Func<bool> when)
         {
-            var m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
+            var key = (b.GetType(), method);
+            if (!Methods.TryGetValue(key, out var m))
+                Methods[key] = m = key.Item1.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (m == null || b.Destroyed || !when()) return;
             Guard(() => m.Invoke(b, null));
         }
