@@ -318,6 +318,7 @@ namespace DraleNor
             gameObject.transform. localScale = new Vector3(0.8f,0.8f,0.8f);
             _objectCursorScan.gameObject.SetActive(false);
             Image.enabled = true;
+            Image.raycastTarget = true;
             
             isActive = true;
         }
@@ -388,8 +389,11 @@ namespace DraleNor
         public void OnPointerDown(PointerEventData eventData)
         {
             // The return target is captured at press time, so the tool glides back to wherever it
-            // sat when it was picked up.
-            _pos = this.transform.position;
+            // sat when it was picked up; a press while it glides back keeps that target and stops
+            // the glide.
+            if (!isActive)
+                _pos = this.transform.position;
+            isActive = false;
             var page = AppManager.UiManager.Get(Enumerators.Page.GAME_PAGE) as GamePage;
             if(page !=null)
                 page._back.interactable = false;

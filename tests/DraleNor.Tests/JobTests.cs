@@ -142,6 +142,7 @@ namespace DraleNor.Tests
         public void Job6_StageTwoRepairsEveryFaultAndTheWires()
         {
             var run = new PlayerRun(StageOne +
+                $"press {Tool2}2/Tool_Button_2_2\nmove 500 300\nrelease\nwait 0.1\npress Cursor/Tool_Button_2_2\nmove 400 300\nrelease\nwait 2\nscreen {Tool2}2\n" +
                 $"press {Tool2}1/Tool_Button_1_2\nover {Bottom}WRENCH/Bolt_1/Image\nmove 600 250\nscreen {Bottom}WRENCH\nwait 2.4\nrelease\nwait 1\n" +
                 $"press {Tool2}2/Tool_Button_2_2\nover {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nwait 0.5\nleave\nwait 0.5\nscreen {Bottom}SPRAY_WITH_OIL\n" +
                 $"over {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nwait 1.5\nleave\nover {Bottom}SPRAY_WITH_OIL/Rust_1/Image\nrelease\nwait 1\n" +
@@ -151,6 +152,7 @@ namespace DraleNor.Tests
                 $"drag {Scan}/Red_1/Image {Scan}/Green_2/Image\nscreen {Scan}/Green_2\ndrag {Scan}/Red_1/Image {Scan}/Red_2/Image\n" +
                 $"drag {Scan}/Green_1/Image {Scan}/Green_2/Image\ndrag {Scan}/Blu_1/Image {Scan}/Blu_2/Image\nwait 3\nrelease\nwait 1\n" +
                 $"screen {Game}\ntap {Game}/Button_Next/Button_Next\nwait 2.5\nscreen {Game}");
+            Assert.Contains("Tool_Button_2_2 pos=-0.08,0.06 scale=0.4,0.4", run.After($"screen {Tool2}2"));
             var turned = run.After("screen " + Bottom + "WRENCH");
             Assert.Contains("Bolt_1 pos=-140,-70 rot=", turned);
             Assert.Contains("[Animator IsActiv]", turned);
