@@ -76,6 +76,11 @@ namespace DraleNor
                 // (960, 540) in the rectangle above gives (500, 250).
                 _dragStart.x = Mathf.Round(_dragStart.x / _zoom);
                 _dragStart.y = Mathf.Round(_dragStart.y / _zoom);
+                // A press outside the image starts no stroke.
+                if (!_imgRect.Contains(mp))
+                {
+                    _dragStart = Vector2.zero;
+                }
 
                 _dragEnd = mp - new Vector2(_imgRect.x, _imgRect.y);
                 _dragEnd.x = Mathf.Clamp(_dragEnd.x, 0, _imgRect.width);

@@ -83,6 +83,11 @@ namespace DraleNor
                 _dragStart.y = _imgRect.height - _dragStart.y;
                 _dragStart.x = Mathf.Round(_dragStart.x / _zoom);
                 _dragStart.y = Mathf.Round(_dragStart.y / _zoom);
+                // A press outside the image starts no stroke.
+                if (!_imgRect.Contains(mp))
+                {
+                    _dragStart = Vector2.zero;
+                }
 
                 _dragEnd = mp - new Vector2(_imgRect.x, _imgRect.y);
                 _dragEnd.x = Mathf.Clamp(_dragEnd.x, 0, _imgRect.width);

@@ -171,17 +171,22 @@ namespace DraleNor.Tests
             Assert.Contains("[Animator isScen3]", run.After("screen " + Game, 1));
         }
 
+        /// <summary>A press below the car's image, dragged along beside it.</summary>
+        private const string Outside = "mousedown 640 100\nmove 700 100\nmouseup\n";
+
         [Fact]
         public void Job7_StageThreePaintsStampsAndChangesDiscs()
         {
             var run = new PlayerRun(StageTwo +
                 $"tap {Tool3}1/Tool_Button_1_3\nwait 0.5\nscreen CanvasPopup\nmousedown 600 360\nmove 650 360\nmouseup\nscreen {Car}/ThirdRepair/Back\n" +
-                "tap CanvasPopup/Colors_Popup(Clone)/Colors_Popup/Color_1\nmousedown 600 360\nmove 640 360\nmove 680 370\nmouseup\n" +
+                $"tap CanvasPopup/Colors_Popup(Clone)/Colors_Popup/Color_1\n{Outside}screen {Car}/ThirdRepair/Back\nmousedown 600 360\nmove 640 360\nmove 680 370\nmouseup\n" +
                 $"tap {Tool3}1/Tool_Button_1_3\ntap CanvasPopup/Colors_Popup(Clone)/Colors_Popup/Color_5\nmousedown 600 300\nmove 650 300\nmouseup\n" +
-                $"tap {Tool3}2/Tool_Button_2_3\nscreen CanvasPopup\ntap CanvasPopup/Sticker_Popup(Clone)/Sticker_Popup/Sticker_3\nmousedown 500 400\nmove 560 400\nmouseup\n" +
+                $"tap {Tool3}2/Tool_Button_2_3\nscreen CanvasPopup\ntap CanvasPopup/Sticker_Popup(Clone)/Sticker_Popup/Sticker_3\n{Outside}screen {Car}/ThirdRepair/Back\nmousedown 500 400\nmove 560 400\nmouseup\n" +
                 $"tap {Tool3}3/Tool_Button_3_3\nwait 0.5\nscreen CanvasPopup\ntap CanvasPopup/Disc_Popup(Clone)/Disc_Popup/Disc_4\nscreen {Car}/ThirdRepair");
             Assert.Equal(12, run.After("screen CanvasPopup").Split("scale=1,1 [Image] [Button]").Length - 1);
             Assert.DoesNotContain("px=", run.After($"screen {Car}/ThirdRepair/Back"));
+            Assert.DoesNotContain("px=", run.After($"screen {Car}/ThirdRepair/Back", 1));
+            Assert.DoesNotContain("#404040", run.After($"screen {Car}/ThirdRepair/Back", 2));
             Assert.Contains("sound: USE_PAINTING", run.After("move 640 360"));
             Assert.Equal(10, run.After("screen CanvasPopup", 1).Split("[Button]").Length - 1);
             Assert.Equal(10, run.After("screen CanvasPopup", 2).Split("scale=1,1 [Image sprite=disc_").Length - 1);
