@@ -17,8 +17,8 @@ namespace DraleNor
         {
             float halfRad = rad / 2f;
 
-            // The brush is built once, from the first call's rad, and reused afterwards.
-            if (mBrush == null)
+            // The brush is built from the first call's rad and rebuilt when a call's rad differs.
+            if (mBrush == null || mBrush.Length != 4 * (int)rad * (int)rad)
             {
                 mBrush = getBrush((int)rad);
             }
@@ -80,7 +80,7 @@ namespace DraleNor
         {
             float halfRad = rad / 2f;
 
-            if (mBrush == null)
+            if (mBrush == null || mBrush.Length != 4 * (int)rad * (int)rad)
             {
                 mBrush = getBrush((int)rad);
             }
@@ -167,11 +167,11 @@ namespace DraleNor
             // the stroke. On opaque pixels the sticker's colour is used instead of col.
             for (int y = -rad; y < rad; y++)
             {
-                if ((centerY + y > 0) && (centerY + y < texHeight))
+                if ((centerY + y >= 0) && (centerY + y < texHeight))
                 {
                     for (int x = -rad; x < rad; x++)
                     {
-                        if ((centerX + x > 0) && (centerX + x < texWidth))
+                        if ((centerX + x >= 0) && (centerX + x < texWidth))
                         {
                             int pos = ((centerY + y) * texWidth) + centerX;
                             pos += x;
@@ -219,11 +219,11 @@ namespace DraleNor
         {
             for (int y = -rad; y < rad; y++)
             {
-                if ((centerY + y > 0) && (centerY + y < texHeight))
+                if ((centerY + y >= 0) && (centerY + y < texHeight))
                 {
                     for (int x = -rad; x < rad; x++)
                     {
-                        if ((centerX + x > 0) && (centerX + x < texWidth))
+                        if ((centerX + x >= 0) && (centerX + x < texWidth))
                         {
                             int pos = ((centerY + y) * texWidth) + centerX;
                             pos += x;

@@ -10,7 +10,7 @@ namespace DraleNor.Tests
     /// <summary>Drawing's strokes and the wrench knob.</summary>
     public class RuleTestsPaint
     {
-        /// <summary>The game's brush width at 720 px; Drawing builds its brush once, from the first call's rad.</summary>
+        /// <summary>The game's brush width at 720 px.</summary>
         private const float Rad = 60;
         private static readonly Color White = new Color(1, 1, 1, 1);
 
@@ -49,6 +49,17 @@ namespace DraleNor.Tests
             Assert.All(Pixels(tex, true), c => Assert.True(Same(White, c)));
             Assert.Contains(Pixels(tex, false), c => Same(blue, c));
             Assert.All(Pixels(tex, false), c => Assert.Equal(1, c.b)); // no red from col
+        }
+
+        [Fact]
+        public void Drawing_ALargerRadiusLaterPaintsWithABrushOfItsOwnSize()
+        {
+            var tex = Tex(White, White);
+            Drawing.PaintLine(0, new Vector2(180, 60), new Vector2(20, 60), Rad, Color.red, 1, Tex(White, White));
+            Drawing.PaintLine(0, new Vector2(180, 60), new Vector2(20, 60), Rad * 1.5f, Color.red, 1, tex);
+            Drawing.PaintLine(0, new Vector2(180, 60), new Vector2(20, 60), Rad, Color.red, 1, Tex(White, White)); // the game's width again
+
+            Assert.Contains(Pixels(tex, true), c => c.g < 1);
         }
 
         /// <summary>
