@@ -96,17 +96,21 @@ namespace DraleNor
 
         private void InitPages(Enumerators.Page elementPage)
         {
-            // Pages are added only in MAIN, CHOOSE_CAR and GAME. LOADING_PAGE is never added here.
+            // Pages are added in every state that has a page of its own.
             switch (_appState)
             {
+                case Enumerators.AppState.LOADER:
                 case Enumerators.AppState.MAIN:
                 case Enumerators.AppState.CHOOSE_CAR:
+                case Enumerators.AppState.START:
                 case Enumerators.AppState.GAME:
+                case Enumerators.AppState.FINISH:
                     Elements.Add(Enumerators.Page.MAIN_MENU_PAGE, new MainMenuPage(Canvas));
                     Elements.Add(Enumerators.Page.CHOOSE_CAR_PAGE, new ChooseCarPage(Canvas));
                     Elements.Add(Enumerators.Page.START_PAGE, new StartPage(Canvas));
                     Elements.Add(Enumerators.Page.GAME_PAGE, new GamePage(Canvas));
                     Elements.Add(Enumerators.Page.FINISH_PAGE, new FinishPage(Canvas));
+                    Elements.Add(Enumerators.Page.LOADING_PAGE, new LoadingPage(Canvas));
                     break;
             }
 
@@ -116,7 +120,8 @@ namespace DraleNor
             base.Init();
 
             // InitPopup uses Dictionary.Add, so it must run only while ElementsPopup is empty.
-            InitPopup(Enumerators.Popup.NONE);
+            if (ElementsPopup.Count == 0)
+                InitPopup(Enumerators.Popup.NONE);
         }
 
         private void InitPopup(Enumerators.Popup elementPopup)

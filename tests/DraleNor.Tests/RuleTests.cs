@@ -134,6 +134,14 @@ namespace DraleNor.Tests
             Assert.Empty(Active(ui.Canvas));
             ui.ShowPage(Page.START_PAGE);
             Assert.Equal(new[] { "StartPage(Clone)" }, Active(ui.Canvas));
+            states.ChangeApplicationState(AppState.LOADER);
+            Assert.Empty(Active(ui.Canvas));
+
+            // After a scene change a popup shown first builds the popups, and the next state the pages.
+            states.SceneChange();
+            ui.ShowPopup(Popup.FINISH_POPUP);
+            Shows(AppState.START, "StartPage");
+            ui.HideAllPopup();
             Shows(AppState.MAIN, "MainMenu");
         }
 
