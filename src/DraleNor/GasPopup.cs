@@ -52,6 +52,7 @@ namespace DraleNor
 
         public void Reset()
         {
+            index = 1;
             _rotarrow = new Vector3(0, 0, 180);
             _arrow.rotation = Quaternion.Euler(_rotarrow);
         }

@@ -57,6 +57,7 @@ namespace DraleNor
         /// </summary>
         public void Reset()
         {
+            index = 0;
             _rotArrow = new List<Vector3>();
             if (_arrow != null)
             {
@@ -113,6 +114,7 @@ namespace DraleNor
                         Hide();
                         _handle = null;
                         IsPump = false;
+                        index = 0;
                     }
                 }
             }

@@ -238,11 +238,13 @@ namespace DraleNor.Tests
                                     $"press {Tool2}4/Tool_Button_4_2\nover {Car}/SecondRepair_3/WIRE/Wire_1\nwait 2\ntap {Game}/Button_Back/Button_Back\nwait 1\nscreen Canvas\n" +
                                     $"drag {Scan}/Red_1/Image {Scan}/Red_2/Image\ndrag {Scan}/Green_1/Image {Scan}/Green_2/Image\ndrag {Scan}/Blu_1/Image {Scan}/Blu_2/Image\nwait 3\nrelease\n" +
                                     $"tap {Game}/Button_Back/Button_Back\nwait 0.5\nscreen\n" +
-                                    $"tap {Choose}/Scroll/List/Item_11\nwait 7\ntap {Game}/Button_Back/Button_Back\nwait 0.2\nscreen Canvas\nwait 0.2\nscreen");
+                                    $"tap {Choose}/Scroll/List/Item_11\nwait 7\npress {Tool1}5/Tool_Button_5_1\n" + Spot("GAS/Tank_1") + "wait 3\nleave\n" + Spot("GAS/Tank_1") +
+                                    $"wait 0.05\nscreen CanvasPopup\nrelease\nwait 1\ntap {Game}/Button_Back/Button_Back\nwait 0.2\nscreen Canvas\nwait 0.2\nscreen");
             Assert.DoesNotContain("ad:", run.After($"tap {Game}/Button_Back/Button_Back"));
             Assert.Contains("page: GamePage(Clone)\npopups: ScanDisplay_Popup(Clone)", run.After("screen Canvas"));
             Assert.Contains("ad: InterstitialShow", run.After($"tap {Game}/Button_Back/Button_Back", 1));
             Assert.Contains("sound: CLICK_1 loop=False volume=0.5\nsound: BACKGROUND_1 loop=True volume=0.3", run.After("wait 0.5"));
+            Assert.Contains("Arrow rot=124.3 ", run.After("screen CanvasPopup"));
             Assert.Contains("page: GamePage(Clone)", run.After("screen Canvas", 1));
             foreach (var screen in new[] { run.After("screen"), run.After("screen", 1) })
             {
