@@ -95,6 +95,7 @@ namespace DraleNor
         public void Hide()
         {
             AppManager.GameManager.GetGameCarActiv().RepairsThird.IsPause = false;
+            AppManager.TimerManager.StopTimer(ShowScale);
 
             foreach (Transform item in _buttonsDisk)
             {
