@@ -130,9 +130,9 @@ namespace DraleNor
 
         private void SetActivRaycastTarget(bool isActiv = false)
         {
-            foreach (var VARIABLE in AppManager.GameManager.GetGameCarActiv().TuchZoneTool[Tool])
+            foreach (var image in AppManager.GameManager.GetGameCarActiv().TuchZoneTool[Tool])
             {
-                VARIABLE.raycastTarget = isActiv;
+                image.raycastTarget = isActiv;
             }
         }
         public void OnDrag(PointerEventData eventData)

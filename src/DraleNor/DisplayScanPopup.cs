@@ -225,7 +225,7 @@ namespace DraleNor
             }
         }
 
-        private void HideScale(params object[] ppp)
+        private void HideScale(params object[] p)
         {
             if (_display.localScale.x > 0.1f)
             {

@@ -16,9 +16,9 @@ namespace DraleNor
 
         public virtual void InitGame()
         {
-            foreach (var VARIABLE in Games.Values)
+            foreach (var game in Games.Values)
             {
-                VARIABLE.Init();
+                game.Init();
             }
         }
         public virtual void Update()

@@ -38,9 +38,9 @@ namespace DraleNor
 
         public void SaveFile()
         {
-            foreach (var VARIABLE in Data.Values)
+            foreach (var value in Data.Values)
             {
-                Debug.Log(VARIABLE);
+                Debug.Log(value);
             }
 
             Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
@@ -72,9 +72,9 @@ namespace DraleNor
             var data = System.IO.File.ReadAllLines(Application.persistentDataPath + "/saveDate.txt");
             var dat = string.Empty;
             if (data.Length <= 0) return;
-            foreach (var VARIABLE in data)
+            foreach (var line in data)
             {
-                dat += VARIABLE;
+                dat += line;
             }
 
             // The whole dictionary is replaced, so keys missing from the file are dropped.

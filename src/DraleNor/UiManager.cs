@@ -202,17 +202,17 @@ namespace DraleNor
 
         public void ResetPopup()
         {
-            foreach (var VARIABLE in ElementsPopup.Values)
+            foreach (var element in ElementsPopup.Values)
             {
-                VARIABLE.Reset();
+                element.Reset();
             }
         }
 
         public void ResetPage()
         {
-            foreach (var VARIABLE in Elements.Values)
+            foreach (var element in Elements.Values)
             {
-                VARIABLE.Reset();
+                element.Reset();
             }
         }
     }
