@@ -41,7 +41,7 @@ namespace DraleNor
         private Transform _cursor;
 
 
-        ClickPoint _clickTool;
+        ClickPoint _clickPoint;
 
         GamePage _gamepage;
 
@@ -110,7 +110,7 @@ namespace DraleNor
             
             // Cached before the isWorking check so later timer callbacks can reach the dragged
             // tool.
-            _clickTool = Cursors.GetChild(0).GetComponent<ClickPoint>();
+            _clickPoint = Cursors.GetChild(0).GetComponent<ClickPoint>();
 
             if (AppManager.QuestManager.isWorking)
             {
@@ -139,8 +139,8 @@ namespace DraleNor
                         // When every hammer spot is done, the tool is released from the cursor.
                         if (AppManager.QuestManager.CheckingComplictQuest(Enumerators.StateRepair.First, _tools.ToString()))
                         {
-                            _clickTool.IsStopCursor = true;
-                            _clickTool.OnEndDrag(null);
+                            _clickPoint.IsStopCursor = true;
+                            _clickPoint.OnEndDrag(null);
                         }
                     }
                     return;
@@ -174,8 +174,8 @@ namespace DraleNor
 
                         if (AppManager.QuestManager.CheckingComplictQuest(Enumerators.StateRepair.First, _tools.ToString()))
                         {
-                            _clickTool.IsStopCursor = true;
-                            _clickTool.OnEndDrag(null);
+                            _clickPoint.IsStopCursor = true;
+                            _clickPoint.OnEndDrag(null);
                         }
                     }
 
@@ -185,9 +185,9 @@ namespace DraleNor
                     // Snaps the nozzle to the filler position and holds it there while the popup
                     // is open.
                     Cursors.position = PosGas;
-                    _clickTool.IsStopCursor = true;
+                    _clickPoint.IsStopCursor = true;
 
-                    _clickTool.transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
+                    _clickPoint.transform.GetChild(0).GetChild(0).gameObject.SetActive(true);
 
                     GasPopup gas = AppManager.UiManager.Get(Enumerators.Popup.GAS_POPUP) as GasPopup;
 
@@ -209,11 +209,11 @@ namespace DraleNor
         {
             AppManager.QuestManager.isWorking = true;                        
 
-            _clickTool.IsStopCursor = true;
+            _clickPoint.IsStopCursor = true;
 
-            if (_clickTool != null)
+            if (_clickPoint != null)
             {
-                _clickTool.Image.enabled = false;
+                _clickPoint.Image.enabled = false;
             }
 
             _animator.SetBool("isActiv",true);
@@ -241,8 +241,8 @@ namespace DraleNor
 
             if (AppManager.QuestManager.CheckingComplictQuest(Enumerators.StateRepair.First, _tools.ToString()))
             {
-                _clickTool.IsStopCursor = true;
-                _clickTool.OnEndDrag(null);
+                _clickPoint.IsStopCursor = true;
+                _clickPoint.OnEndDrag(null);
             }
         }
 
@@ -257,14 +257,14 @@ namespace DraleNor
             _qestObject.Complicting();
             _particleSystem.Play();
             
-            if (_clickTool != null)
+            if (_clickPoint != null)
             {
-                _clickTool.transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
+                _clickPoint.transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
 
                 if (AppManager.QuestManager.CheckingComplictQuest(Enumerators.StateRepair.First, _tools.ToString()))
                 {
-                    _clickTool.IsStopCursor = true;
-                    _clickTool.OnEndDrag(null);
+                    _clickPoint.IsStopCursor = true;
+                    _clickPoint.OnEndDrag(null);
                 }
             }
 
@@ -277,7 +277,7 @@ namespace DraleNor
         /// </summary>
         void StopAnimation(object[] param)
         {               
-            _clickTool.Image.enabled = true;
+            _clickPoint.Image.enabled = true;
             _animator.SetBool("isActiv", false);
 
             AppManager.QuestManager.isWorking = false;
@@ -286,7 +286,7 @@ namespace DraleNor
 
             _gamepage._back.interactable = true;
 
-            _clickTool.OnEndDragGPL();
+            _clickPoint.OnEndDragGPL();
 
             AppManager.GameManager.Get().GetGameCarActiv().ChackFinalFirstStat();
 
@@ -346,8 +346,8 @@ namespace DraleNor
                 
                 if (_tools == Enumerators.Tools.MOLOTOK && AppManager.QuestManager.CheckingComplictQuest(Enumerators.StateRepair.First, _tools.ToString()))
                 {
-                    _clickTool.IsStopCursor = true;
-                    _clickTool.OnEndDrag(null);
+                    _clickPoint.IsStopCursor = true;
+                    _clickPoint.OnEndDrag(null);
                 }
             }
         }
@@ -373,13 +373,13 @@ namespace DraleNor
 
                 case Enumerators.Tools.GAS:
                     AppManager.UiManager.HidePopup(Enumerators.Popup.GAS_POPUP);
-                    if (_clickTool != null)
+                    if (_clickPoint != null)
                     {
                         if (!IsRepair)
                         {
-                            _clickTool.IsStopCursor = false;
+                            _clickPoint.IsStopCursor = false;
 
-                            _clickTool.transform.GetChild(0).GetChild(0).gameObject.SetActive(false);                            
+                            _clickPoint.transform.GetChild(0).GetChild(0).gameObject.SetActive(false);                            
                         }
                     }
 
