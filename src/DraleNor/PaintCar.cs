@@ -13,7 +13,7 @@ namespace DraleNor
         private Image _imageCar;
         private Texture2D _texBackground;
         private float _zoom;
-        private CanvasScaler _canvasTransform;
+        private CanvasScaler _canvasScaler;
         private Rect _imgRect;
         private Vector2 _preDrag;
         private Vector2 _dragStart;
@@ -26,7 +26,7 @@ namespace DraleNor
             _object = obj;
             IsRepair = false;
             _imageCar = _object.Find("Back").GetComponent<Image>();
-            _canvasTransform = GameObject.Find("CanvasGame").GetComponent<CanvasScaler>();
+            _canvasScaler = GameObject.Find("CanvasGame").GetComponent<CanvasScaler>();
             // Screen.height is read here, so the brush width is fixed at construction.
             _brush = new BrushTool();
 
@@ -44,7 +44,7 @@ namespace DraleNor
             _imageCar.sprite = Sprite.Create(newTex, new Rect(0, 0, newTex.width, newTex.height), _imageCar.sprite.pivot,
                 _imageCar.sprite.pixelsPerUnit, 0, SpriteMeshType.FullRect, Vector4.zero);
             _zoom = Screen.height / 720f;
-            _canvasTransform.scaleFactor = _zoom;
+            _canvasScaler.scaleFactor = _zoom;
             // The rectangle of the texture on screen, centered at canvas scale; for example a 1000
             // by 500 texture on a 1920 by 1080 screen at zoom 1.5 gives x 210, y 165, width 1500,
             // height 750.

@@ -16,7 +16,7 @@ namespace DraleNor
         private Enumerators.Stiker _stikerActiv;
         private Texture2D _texBackground;
         private float _zoom;
-        private CanvasScaler _canvasTransform;
+        private CanvasScaler _canvasScaler;
         private Rect _imgRect;
         private Vector2 _preDrag;
         private Vector2 _dragStart;
@@ -33,7 +33,7 @@ namespace DraleNor
             _designCar = designCar;
             _stikerActiv = Enumerators.Stiker.NONE;
             pintCarObj = trans.Find("Back").GetComponent<Image>();
-            _canvasTransform = GameObject.Find("CanvasGame").GetComponent<CanvasScaler>();
+            _canvasScaler = GameObject.Find("CanvasGame").GetComponent<CanvasScaler>();
             _brush = new BrushTool();
 
             _zoom = Screen.height / 720f;
@@ -170,7 +170,7 @@ namespace DraleNor
             pintCarObj.sprite = Sprite.Create(newTex, new Rect(0, 0, newTex.width, newTex.height), pintCarObj.sprite.pivot,
                 pintCarObj.sprite.pixelsPerUnit, 0, SpriteMeshType.FullRect, Vector4.zero);
             _zoom = Screen.height / 720f;
-            _canvasTransform.scaleFactor = _zoom;
+            _canvasScaler.scaleFactor = _zoom;
             _imgRect = new Rect((Screen.width - _texBackground.width * _zoom) / 2.0f,
                 (Screen.height - _texBackground.height * _zoom) / 2.0f,
                 _texBackground.width * _zoom, _texBackground.height * _zoom);
