@@ -5,11 +5,11 @@ namespace DraleNor
     /// </summary>
     public class StateManager : IStateManager, IService
     {
-        public delegate void UserDisconnected(Enumerators.AppState state);
+        public delegate void StateChanged(Enumerators.AppState state);
 
         public delegate void SceneChanged();
 
-        public event UserDisconnected OnStateChange;
+        public event StateChanged OnStateChange;
 
         public event SceneChanged OnSceneChange;
         
