@@ -14,7 +14,7 @@ namespace DraleNor
     {
         private Transform _parentTransform;
         private GameObject _prefabs;
-        private GameObject _prefabs2;
+        private GameObject _prefabsAnim;
         private Enumerators.Level _level;
         private Transform _objectLevel;
         private Enumerators.StateRepair _stateRepair;
@@ -67,7 +67,7 @@ namespace DraleNor
 
         public GameObject PrefabsAnim
         {
-            get { return _prefabs2 ?? (_prefabs2 = GetResources("Object/Car_Animation/" + _level)); }
+            get { return _prefabsAnim ?? (_prefabsAnim = GetResources("Object/Car_Animation/" + _level)); }
         }
         public GameObject GetResources(string path)
         {
@@ -96,7 +96,7 @@ namespace DraleNor
         /// </summary>
         public void ChackFinalFirstStat()
         {
-            IsFirstRepair = FinalFirstStat(_stateRepair);
+            IsFirstRepair = FinalStat(_stateRepair);
         }
 
         /// <summary>
@@ -105,9 +105,9 @@ namespace DraleNor
         // ReSharper disable once InconsistentNaming
         public void ChackFinalSecondStat()
         {
-            // Both checks go through FinalFirstStat with the current state, so the result is true
+            // Both checks go through FinalStat with the current state, so the result is true
             // only when the state matches the stage being checked.
-            IsSecondRepair = FinalFirstStat(_stateRepair);
+            IsSecondRepair = FinalStat(_stateRepair);
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace DraleNor
         /// </summary>
         /// <param name="repair"></param>
         /// <returns></returns>
-        private bool FinalFirstStat(Enumerators.StateRepair repair)
+        private bool FinalStat(Enumerators.StateRepair repair)
         {
             // Any state other than First or Second returns false.
             switch (repair)
