@@ -27,7 +27,7 @@ namespace DraleNor
         private Image[] _defectWire;
         private Vector3 _ofPos;
         private Vector3 _atPos;
-        public int Countt;
+        public int CountWire;
         
 
         public DisplayScanPopup(GameObject canvas)
@@ -148,7 +148,7 @@ namespace DraleNor
             _display.localScale = new Vector3(0.1f, 0.1f,0.1f);
             _buttonBack.localScale = new Vector3(1f,1f,1f);
             _buttonBack.gameObject.SetActive(false);
-            Countt = 0;
+            CountWire = 0;
 
 
         }

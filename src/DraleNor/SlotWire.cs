@@ -59,11 +59,11 @@ namespace DraleNor
                         break;
                 }
 
-                _displayScanPopup.Countt += 1;
+                _displayScanPopup.CountWire += 1;
 
-                // Countt goes up once per matched drop, so the wire sound plays only on the first
+                // CountWire goes up once per matched drop, so the wire sound plays only on the first
                 // two.
-                if (_displayScanPopup.Countt < 3)
+                if (_displayScanPopup.CountWire < 3)
                 {
                     AppManager.SoundManager.PlaySound(Enumerators.SoundCode.COMPLICT_WIRE,false,0.5f);
                 }

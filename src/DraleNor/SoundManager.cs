@@ -221,15 +221,15 @@ namespace DraleNor
 
         public AudioClip GetSound(Enumerators.SoundCode soundCode)
         {
-            int count = (int) soundCode;
+            int index = (int) soundCode;
 
             // An out-of-range code returns null, not an exception.
-            if (count < 0 || count >= _allAudioClips.Length)
+            if (index < 0 || index >= _allAudioClips.Length)
             {
                 return null;
             }
 
-            return _allAudioClips[count];
+            return _allAudioClips[index];
         }
 
         private AudioClip[] _allAudioClips;
