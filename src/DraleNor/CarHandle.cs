@@ -50,7 +50,7 @@ namespace DraleNor
             IsRepair = false;
 
             _animator = gameObject.transform.Find("Image").GetComponent<Animator>();
-            _image = (Image)transform.Find("Image").GetComponent<Image>();
+            _image = transform.Find("Image").GetComponent<Image>();
 
             // Registers this spot as a first-stage quest object keyed by the tool name, so each
             // tool's completion check counts these entries.

@@ -29,7 +29,7 @@ namespace DraleNor
         public void Start()
         {
             BeingDragged = null;
-            _canvas = AppManager.UiManager.Canvas.GetComponent<Canvas>() as Canvas;
+            _canvas = AppManager.UiManager.Canvas.GetComponent<Canvas>();
             _canvasGroup = GetComponent<CanvasGroup>();
             Electro.gameObject.SetActive(false);
         }
