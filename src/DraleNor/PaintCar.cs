@@ -39,9 +39,8 @@ namespace DraleNor
         {
             // Paints into a copy, so the shared source texture is left unchanged; this must run
             // before Update draws anything.
-            Texture2D newTex = Object.Instantiate(_imageCar.sprite.texture);
-            _texBackground = newTex;
-            _imageCar.sprite = Sprite.Create(newTex, new Rect(0, 0, newTex.width, newTex.height), _imageCar.sprite.pivot,
+            _texBackground = Object.Instantiate(_imageCar.sprite.texture);
+            _imageCar.sprite = Sprite.Create(_texBackground, new Rect(0, 0, _texBackground.width, _texBackground.height), _imageCar.sprite.pivot,
                 _imageCar.sprite.pixelsPerUnit, 0, SpriteMeshType.FullRect, Vector4.zero);
             _zoom = Screen.height / 720f;
             _canvasScaler.scaleFactor = _zoom;

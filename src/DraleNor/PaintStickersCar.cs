@@ -28,11 +28,10 @@ namespace DraleNor
 
         public PaintStickersCar(Transform obj, DesignCar designCar)
         {
-            Transform trans = obj;
             IsRepair = false;
             _designCar = designCar;
             _stikerActiv = Enumerators.Stiker.NONE;
-            pintCarObj = trans.Find("Back").GetComponent<Image>();
+            pintCarObj = obj.Find("Back").GetComponent<Image>();
             _canvasScaler = GameObject.Find("CanvasGame").GetComponent<CanvasScaler>();
             _brush = new BrushTool();
 
@@ -50,7 +49,7 @@ namespace DraleNor
                     continue;
                 }
 
-                Image image = trans.Find("Mask/Mask_Sticker/Stiker_" + num).GetComponent<Image>();
+                Image image = obj.Find("Mask/Mask_Sticker/Stiker_" + num).GetComponent<Image>();
                 // Sticker images stay hidden; they only supply the texture that is stamped.
                 image.enabled = false;
 
@@ -165,9 +164,8 @@ namespace DraleNor
         public void CreatingTexture()
         {
             // Stamps into a copy, so the shared source texture is left unchanged.
-            Texture2D newTex = Object.Instantiate(pintCarObj.sprite.texture);
-            _texBackground = newTex;
-            pintCarObj.sprite = Sprite.Create(newTex, new Rect(0, 0, newTex.width, newTex.height), pintCarObj.sprite.pivot,
+            _texBackground = Object.Instantiate(pintCarObj.sprite.texture);
+            pintCarObj.sprite = Sprite.Create(_texBackground, new Rect(0, 0, _texBackground.width, _texBackground.height), pintCarObj.sprite.pivot,
                 pintCarObj.sprite.pixelsPerUnit, 0, SpriteMeshType.FullRect, Vector4.zero);
             _zoom = Screen.height / 720f;
             _canvasScaler.scaleFactor = _zoom;

@@ -13,13 +13,12 @@ namespace DraleNor
     {
         public SubstitutionDiscCar(Transform obj, DesignCar designCar)
         {
-            Transform objScen = obj;
             IsRepair = false;
             // Each path must exist under obj, or Find returns null and GetComponent throws.
-            _discFront = objScen.Find("Tire/tire_front_1/disk").GetComponent<Image>();
-            _discBack = objScen.Find("Tire/tire_front_2/disk").GetComponent<Image>();
-            _discFront2 = objScen.Find("Tire/tire_front_1/disk_2").GetComponent<Image>();
-            _discBack2 = objScen.Find("Tire/tire_front_2/disk_2").GetComponent<Image>();
+            _discFront = obj.Find("Tire/tire_front_1/disk").GetComponent<Image>();
+            _discBack = obj.Find("Tire/tire_front_2/disk").GetComponent<Image>();
+            _discFront2 = obj.Find("Tire/tire_front_1/disk_2").GetComponent<Image>();
+            _discBack2 = obj.Find("Tire/tire_front_2/disk_2").GetComponent<Image>();
         }
 
         private Image _discFront;
