@@ -197,9 +197,7 @@ namespace DraleNor
             // The time scale is left at 0.8, not restored to 1; PlayingLevel sets it back to 1.
             Time.timeScale = 0.8f;
             
-            CarButton car = _levels.Values.ToArray()[_index];
-            
-            car.OnStopAnimation();
+            _levels.Values.ToArray()[_index].OnStopAnimation();
             _lastCar.interactable = true;
             _lastCarAlt.interactable = true;
             _nextCar.interactable = true;

@@ -142,8 +142,7 @@ namespace DraleNor
             // cursor follows the pointer through the canvas camera.
             RectTransformUtility.ScreenPointToLocalPointInRectangle(Canvas.transform as RectTransform,
                 Input.mousePosition, Canvas.worldCamera, out var pos);
-            var worl = Canvas.transform.TransformPoint(pos);
-            Cursor.position = worl;
+            Cursor.position = Canvas.transform.TransformPoint(pos);
         }
 
         public void OnEndDrag(PointerEventData eventData)

@@ -206,8 +206,7 @@ namespace DraleNor
         private void  SetActivRaycastTarget(bool isActiv = false)
         {
             // The indexer throws if the active car has no TuchZoneTool2 entry for this tool.
-            var arrays = AppManager.GameManager.GetGameCarActiv().TuchZoneTool2[ToolsSecond];
-            foreach (Image image in arrays)
+            foreach (Image image in AppManager.GameManager.GetGameCarActiv().TuchZoneTool2[ToolsSecond])
             {
                 image.raycastTarget = isActiv;
             }

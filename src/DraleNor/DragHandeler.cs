@@ -56,9 +56,7 @@ namespace DraleNor
             // in any canvas render mode.
             RectTransformUtility.ScreenPointToLocalPointInRectangle(_canvas.transform as RectTransform, Input.mousePosition, _canvas.worldCamera, out pos);
 
-            Vector3 worldPoint = _canvas.transform.TransformPoint(pos);
-
-            transform.position = worldPoint;
+            transform.position = _canvas.transform.TransformPoint(pos);
         }
 
         public void OnEndDrag(PointerEventData eventData)

@@ -148,8 +148,7 @@ namespace DraleNor
                     int index = (y * diam) + x;
 
                     brush[index] = new Color32(255, 0, 0, 0);
-                    Color col = (distance < rad * 2) ? Color.Lerp(brush[index], new Color32(255, 0, 0, 255), distance) : (Color)new Color32(255, 255, 255, 0);
-                    brush[index] = col;
+                    brush[index] = (distance < rad * 2) ? Color.Lerp(brush[index], new Color32(255, 0, 0, 255), distance) : (Color)new Color32(255, 255, 255, 0);
                 }
             }
 

@@ -416,9 +416,8 @@ namespace DraleNor
 
                 // Touch zones start disabled, and only images that were raycast targets are
                 // recorded so they can be re-enabled per tool.
-                var tucZone = obj.GetComponentsInChildren<Image>();
                 var objList = new List<Image>();
-                foreach (Image image in tucZone)
+                foreach (Image image in obj.GetComponentsInChildren<Image>())
                 {
                     if (image.raycastTarget)
                     {
@@ -461,9 +460,8 @@ namespace DraleNor
                     repairsSecond.Add(obj.GetChild(i).GetComponent<CarDnoHandle>());
                 }
 
-                var tucZone = obj.GetComponentsInChildren<Image>();
                 var objList = new List<Image>();
-                foreach (Image image in tucZone)
+                foreach (Image image in obj.GetComponentsInChildren<Image>())
                 {
                     if (image.raycastTarget)
                     {

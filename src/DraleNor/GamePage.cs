@@ -130,9 +130,7 @@ namespace DraleNor
             // fixed indexes below throw.
             for (var i = 0; i < _toolThird.Count; i++)
             {
-                var item = _toolThird[i];
-
-                _buttonThird.Add(item.GetComponent<PointButton>());
+                _buttonThird.Add(_toolThird[i].GetComponent<PointButton>());
             }
             _buttonThird[0].OnClick += OnToolThird;
             _buttonThird[1].OnClick += OnToolThird;

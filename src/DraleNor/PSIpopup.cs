@@ -124,9 +124,8 @@ namespace DraleNor
         {
             Vector2 localpos;
             RectTransformUtility.ScreenPointToLocalPointInRectangle(_canvas.transform as RectTransform, Input.mousePosition, _canvas.worldCamera, out localpos);
-            Vector3 wordpos = _canvas.transform.TransformPoint(localpos);
             // Subtracting -55 raises the display 55 units above the touch point.
-            _displayTransform.position = wordpos - new Vector3(0, -55, 0);
+            _displayTransform.position = _canvas.transform.TransformPoint(localpos) - new Vector3(0, -55, 0);
 
             AppManager.SoundManager.PlaySound(SoundCode.USE_TOOL_PUMP, true, 0.8f);
             _page.gameObject.SetActive(true);

@@ -231,8 +231,7 @@ namespace DraleNor
         {
             // snapStepsPerLoop must be positive. With 10 steps the factor is 0.1.
             float snapFactor = 1.0f / snapStepsPerLoop;
-            float roundedValue = Mathf.Round(knobValue / snapFactor) * snapFactor;
-            knobValue = roundedValue;
+            knobValue = Mathf.Round(knobValue / snapFactor) * snapFactor;
         }
 
         private void InvokeEvents(float value)

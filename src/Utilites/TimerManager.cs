@@ -42,19 +42,16 @@ namespace Utilites
         /// </summary>
         public void AddTimer(OnTimerHandler handler, object[] parameters = null, float time = 1.0f, int id = 0, bool loop = true)
         {
-            Timer timer = new Timer(handler, parameters, time, id, loop);
-            _timers.Add(timer);
+            _timers.Add(new Timer(handler, parameters, time, id, loop));
         }
         public void AddTimer(OnTimerHandler handler, object[] parameters = null, float time = 1.0f, bool loop = false)
         {
-            Timer timer = new Timer(handler, parameters, time, loop);
-            _timers.Add(timer);
+            _timers.Add(new Timer(handler, parameters, time, loop));
         }
 
         public void AddTimerIteraciy(OnTimerHandler handler, object[] parameters = null, float time = 1.0f, int count = 0)
         {
-            Timer timer = new Timer(handler, parameters, time, count);
-            _timers.Add(timer);
+            _timers.Add(new Timer(handler, parameters, time, count));
         }
 
         /// <summary>
